@@ -4,9 +4,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Collections.ObjectModel;
 
-using EnterpriseDataAccess;
-using JSON.GTA.Entity;
-using JSON.GTA.Procedures;
 using JSON.GTA.Documents;
 using JSON.GTA.Logistics.ChinaPostInformation2.Properties;
 using JSON.GTA.Logistics.ChinaPostInformation2.LogisticsService;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using EnterpriseDataAccess;
 using JSON.GTA.Documents;
 using JSON.GTA.Logistics.ChinaPostInformation2.Properties;
 
