@@ -56,7 +56,7 @@ namespace JSON.GTA.Logistics.ChinaPostInformation2
         {
             if (string.IsNullOrEmpty(value))
                 return value;
-            return Regex.Replace(value, @"^[^&]+$", string.Empty);
+            return Regex.Replace(value, "&", string.Empty);
         }
 
         private static string GetDataPath()

@@ -2,7 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using EnterpriseDataAccess;
+using System.IO;
+using System.Xml.Serialization;
 using JSON.GTA.Logistics.ChinaPostInformation2.Properties;
 
 namespace JSON.GTA.Logistics.ChinaPostInformation2
@@ -138,11 +139,10 @@ namespace JSON.GTA.Logistics.ChinaPostInformation2
                         }
 
                     case "Spostcode":
-                        // Postcode is required and limited to 32 characters. The empty case
-                        // returns the SenderPhoneNotNull resource.
+                        // Postcode is required and limited to 32 characters.
                         if (string.IsNullOrWhiteSpace(this.Spostcode))
                         {
-                            return Resources.SenderPhoneNotNull;
+                            return Resources.SenderPostcodeNotNull;
                         }
                         else
                         {
