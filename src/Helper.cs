@@ -6,13 +6,14 @@ using System.Xml;
 using JSON.GTA.Utilities;
 using System.Security.Cryptography;
 using System.Linq;
+using System.Configuration;
 
 namespace JSON.GTA.Logistics.ChinaPostInformation2 
 {
     public static class Helper
     {
-        public static readonly string serviceUrl = "http://shipping.11185.cn:9000/produceWeb/barCodesAssgineServlet";
-        public static readonly string serviceUrlGetDatas = "http://shipping.11185.cn:8000/mqrysrv/OrderImportGetDataServlet";
+        public static readonly string serviceUrl = ConfigurationManager.AppSettings["serviceUrl"] ?? "http://shipping.11185.cn:9000/produceWeb/barCodesAssgineServlet";
+        public static readonly string serviceUrlGetDatas = ConfigurationManager.AppSettings["serviceUrlGetDatas"] ?? "http://shipping.11185.cn:8000/mqrysrv/OrderImportGetDataServlet";
 
         /// <summary>
         /// Joins both street lines with a comma when both have text, e.g. "A" and "B" give "A,B";
