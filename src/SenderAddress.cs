@@ -43,6 +43,28 @@ namespace JSON.GTA.Logistics.ChinaPostInformation2
         public string Spostcode { get { return this._spostcode; } set { if (this._spostcode != value) { this._spostcode = value; this.OnPropertyChanged("Spostcode"); } } }
         #endregion
 
+        #region 保存
+        private static readonly string SavedPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "ChinaPostInformation2", "SenderAddress.xml");
+
+        /// <summary>
+        /// The saved sender, or an empty one when none is saved yet.
+        /// </summary>
+        public static SenderAddress Load()
+        {
+            if (!File.Exists(SavedPath))
+                return new SenderAddress();
+            using (FileStream stream = File.OpenRead(SavedPath))
+                return (SenderAddress)new XmlSerializer(typeof(SenderAddress)).Deserialize(stream);
+        }
+
+        public void Save()
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(SavedPath));
+            using (FileStream stream = File.Create(SavedPath))
+                new XmlSerializer(typeof(SenderAddress)).Serialize(stream, this);
+        }
+        #endregion
+
         #region 变量
         private string _sname;
         private string _sprovince;
