@@ -114,7 +114,7 @@ namespace JSON.GTA.Logistics.ChinaPostInformation2
             foreach (Order order in this._viewModels.Orders)
                 order.reset();
         }
-        private void RemoveSubmited_Click(object sender, RoutedEventArgs e)
+        private void RemoveSubmitted_Click(object sender, RoutedEventArgs e)
         {
             RemoveSubmit();
         }
@@ -132,7 +132,7 @@ namespace JSON.GTA.Logistics.ChinaPostInformation2
             ThreadProxy.Execute<Order[], bool>(_viewModels.Submit, this._viewModels.Orders.ToArray(), DefaultCallback);
         }
 
-        private void Eixt_Click(object sender, RoutedEventArgs e)
+        private void Exit_Click(object sender, RoutedEventArgs e)
         {
             this.Close();
         }
@@ -154,7 +154,7 @@ namespace JSON.GTA.Logistics.ChinaPostInformation2
 
         private bool GetAddress()
         {
-            this._viewModels.RefreAddress();
+            this._viewModels.RefreshAddress();
             string error = this._viewModels.address.Error;
 
             if (string.IsNullOrWhiteSpace(error))

@@ -123,7 +123,7 @@ namespace JSON.GTA.Logistics.ChinaPostInformation2
         /// Maps the service's S01–S06 codes to messages; any other code, null included, gives the
         /// unknown-error text.
         /// </summary>
-        public static string GetErroMsgByErrorCode(string code)
+        public static string GetErrorMsgByErrorCode(string code)
         {
             switch (code)
             {

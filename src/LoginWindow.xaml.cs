@@ -41,7 +41,7 @@ namespace JSON.GTA.Logistics.ChinaPostInformation2
                 : (bool)System.Windows.Application.Current.Dispatcher.Invoke(new Func<bool>(ShowWindow));
         }
 
-        private void Canecl_Click(object sender, RoutedEventArgs e)
+        private void Cancel_Click(object sender, RoutedEventArgs e)
         {
             this.Close();
         }

@@ -21,7 +21,7 @@ namespace JSON.GTA.Logistics.ChinaPostInformation2
             ServiceClient.Datas lists = ServiceClient.GetDatas();
             this.LogisticsCompanys = lists.LogisticsCompanys;
             this.ShipWays = lists.ShipWays;
-            this.RefreAddress();
+            this.RefreshAddress();
         }
 
         public ObservableCollection<Order> Orders { get; private set; }
@@ -35,7 +35,7 @@ namespace JSON.GTA.Logistics.ChinaPostInformation2
         /// <summary>
         /// Reads the saved sender again and hands it to every order.
         /// </summary>
-        public void RefreAddress()
+        public void RefreshAddress()
         {
             this.address = SenderAddress.Load();
             foreach (Order order in this.Orders)

@@ -47,11 +47,11 @@ namespace Tests
         }
 
         [Fact]
-        public void SavedSenderIsReadBackByRefreAddress()
+        public void SavedSenderIsReadBackByRefreshAddress()
         {
             ViewModels model = Create("R1");
             new SenderAddress { Sname = "Wang", Sprovince = "GD", Scity = "", Saddress = "Road 2", Sphone = "123", Spostcode = "510000" }.Save();
-            model.RefreAddress();
+            model.RefreshAddress();
 
             SenderAddress address = model.Orders[0].Address;
             Assert.Same(model.address, address);
@@ -89,7 +89,7 @@ namespace Tests
 
             LogisticsClientHelper.Save(LogisticsCompany.ChinaPostInformation2, new[] { "demo", "wrong" });
             Assert.False(again.Submit(again.Orders[1]));
-            Assert.Equal(Helper.GetErroMsgByErrorCode("S03"), again.Orders[1].ErrorMessage);
+            Assert.Equal(Helper.GetErrorMsgByErrorCode("S03"), again.Orders[1].ErrorMessage);
             Assert.Equal("未知错误", ServiceClient.GetMessage("X99"));
         }
     }

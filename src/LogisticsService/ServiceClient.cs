@@ -76,7 +76,7 @@ namespace JSON.GTA.Logistics.ChinaPostInformation2.LogisticsService
         public static string GetMessage(string code)
         {
             ErrorMessages message = Helper.GetErrorMessage().FirstOrDefault(m => m.Identity == code);
-            return message != null ? message.Value : Helper.GetErroMsgByErrorCode(code);
+            return message != null ? message.Value : Helper.GetErrorMsgByErrorCode(code);
         }
 
         private static object GetData(Order order)
