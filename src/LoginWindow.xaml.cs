@@ -50,7 +50,7 @@ namespace JSON.GTA.Logistics.ChinaPostInformation2
         {
             if (string.IsNullOrWhiteSpace(this.Account.Text))
             {
-                MessageBoxHelper.ShowMessage(Properties.Resources.BigCusstomNotNull);
+                MessageBoxHelper.ShowMessage(Properties.Resources.BigCustomerNotNull);
                 return;
             }
 

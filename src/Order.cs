@@ -350,7 +350,7 @@ namespace JSON.GTA.Logistics.ChinaPostInformation2
                     case "LogisticsOrderId":
                         if (string.IsNullOrWhiteSpace(this.LogisticsOrderId))
                         {
-                            return Resources.OrderID;
+                            return Resources.OrderIdNotNull;
                         }
                         break;
                     case "LogisticsCompany":

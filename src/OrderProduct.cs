@@ -93,13 +93,13 @@ namespace JSON.GTA.Logistics.ChinaPostInformation2
                         // Zero or negative quantities are rejected.
                         if (this.ProductQantity <= 0)
                         {
-                            return Resources.ValueNotNull;
+                            return Resources.QuantityOverZero;
                         }
                         break;
                     case "ProducingArea":
                         if (string.IsNullOrWhiteSpace(this.ProducingArea))
                         {
-                            return Resources.ProducingAreaNouNull;
+                            return Resources.ProducingAreaNotNull;
                         }
                         else
                         {

@@ -62,7 +62,7 @@ namespace Tests
         public void FieldChecksGiveTheirMessages()
         {
             Order order = new Order(HostOrder(" "));
-            Assert.Equal(Resources.OrderID, order["LogisticsOrderId"]);
+            Assert.Equal(Resources.OrderIdNotNull, order["LogisticsOrderId"]);
             Assert.Equal(Resources.NotNull, order["LogisticsCompany"]);
             Assert.Equal(Resources.NotNull, order["ShipWay"]);
             Assert.Equal("", order["WhCode"]);
@@ -76,9 +76,9 @@ namespace Tests
             product.ProducingArea = new string('C', 17);
             product.ProductNameCN = "A&B";
             product.ProductNameEN = new string('E', 61);
-            Assert.Equal(new[] { Resources.ValueNotNull, Resources.OverLength, Resources.VerifySpecial, Resources.OverLength }, product.Error.Split('\n').Select(e => e.Trim()));
+            Assert.Equal(new[] { Resources.QuantityOverZero, Resources.OverLength, Resources.VerifySpecial, Resources.OverLength }, product.Error.Split('\n').Select(e => e.Trim()));
             product.ProducingArea = product.ProductNameCN = product.ProductNameEN = "";
-            Assert.Equal(new[] { Resources.ProducingAreaNouNull, Resources.ProductNameCnNotNull, Resources.ProductNameEnNotNull }, new[] { product["ProducingArea"], product["ProductNameCN"], product["ProductNameEN"] });
+            Assert.Equal(new[] { Resources.ProducingAreaNotNull, Resources.ProductNameCnNotNull, Resources.ProductNameEnNotNull }, new[] { product["ProducingArea"], product["ProductNameCN"], product["ProductNameEN"] });
 
             SenderAddress address = new SenderAddress { Sname = new string('N', 33), Sphone = "" };
             Assert.Equal(new[] { Resources.OverLength, Resources.SenderCityNotNull, Resources.SenderPostcodeNotNull }, address.Error.Split('\n').Select(e => e.Trim()));
