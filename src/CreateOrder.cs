@@ -34,7 +34,7 @@ namespace JSON.GTA.Logistics.ChinaPostInformation2
         static public bool ShowDialog(ReadOnlyCollection<LogisticsOrder2> datas, ShopType type)
         {
             return JSON.GTA.ApplicationExt.IsUIThread(System.Windows.Application.Current)
-                ? (new CreateOrder(datas, type)).ShowDialog() == true
+                ? new CreateOrder(datas, type).ShowDialog() == true
                 : (bool)System.Windows.Application.Current.Dispatcher.Invoke(new Func<ReadOnlyCollection<LogisticsOrder2>, ShopType, bool>(ShowDialog), datas, type);
         }
 

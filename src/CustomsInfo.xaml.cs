@@ -38,8 +38,7 @@ namespace JSON.GTA.Logistics.ChinaPostInformation2
                     {
                         // A Tag that is not an OrderProduct gives null, and Remove then changes
                         // nothing.
-                        OrderProduct item = (button.Tag as OrderProduct);
-                        datas.Remove(item);
+                        datas.Remove(button.Tag as OrderProduct);
                     }
                 }
                 else

@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Xml;
 using JSON.GTA.Utilities;
 using System.Security.Cryptography;
-using System.Linq;
 using System.Configuration;
 
 namespace JSON.GTA.Logistics.ChinaPostInformation2 
@@ -25,7 +24,7 @@ namespace JSON.GTA.Logistics.ChinaPostInformation2
             bool b2 = !string.IsNullOrWhiteSpace(street2);
 
             if (b1 && b2)
-                return string.Join(",", new string[] { street1, street2 });
+                return string.Join(",", street1, street2);
             if (b1)
                 return street1;
             return street2;
@@ -82,7 +81,7 @@ namespace JSON.GTA.Logistics.ChinaPostInformation2
 
             ErrorMessages[] result = new ErrorMessages[list.Count];
 
-            for (int i = 0; i < result.Count(); i++)
+            for (int i = 0; i < result.Length; i++)
             {
                 result[i] = new ErrorMessages();
                 result[i].Identity = list[i].GetAttributeValue("id");

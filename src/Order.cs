@@ -129,10 +129,10 @@ namespace JSON.GTA.Logistics.ChinaPostInformation2
             this.UndeliveryOption = UndeliveryOptions.FirstOrDefault(s => s.Value == "2");
             // When the source has no products, ContainProduct is not assigned. It keeps its
             // earlier value, or stays null on first construction.
-            if (Source.Products != null && Source.Products.Count() > 0)
+            if (Source.Products != null && Source.Products.Count > 0)
             {
                 OrderProduct[] items = new OrderProduct[Source.Products.Count];
-                for (int i = 0; i < Source.Products.Count(); i++)
+                for (int i = 0; i < Source.Products.Count; i++)
                 {
                     // Each product id is the order number with the index appended. Example: order
                     // "A100" gives "A1000", "A1001", and so on. Because the OrderProduct
@@ -153,8 +153,8 @@ namespace JSON.GTA.Logistics.ChinaPostInformation2
         public void UpdatePrice()
         {
             DeclareSetterInfo dInfo = DeclareSetterInfo.GetInstance();
-            this.Itotlevalue = dInfo.GetDeclareValue(Convert.ToDouble(this.ContainProduct.Sum(s=>s.ProductPrice*s.ProductQantity)));
-            this.Itotleweight = dInfo.GetDeclareWeight(Convert.ToDouble(this.ContainProduct.Sum(s => s.ProductWeight)));
+            this.Itotlevalue = dInfo.GetDeclareValue(this.ContainProduct.Sum(s=>s.ProductPrice*s.ProductQantity));
+            this.Itotleweight = dInfo.GetDeclareWeight(this.ContainProduct.Sum(s => s.ProductWeight));
         }
 
         public MyTypes ShipWay
