@@ -110,8 +110,8 @@ namespace JSON.GTA.Logistics.ChinaPostInformation2
         /// </summary>
         public static bool ValidationLogin()
         {
-            string[] ay = LogisticsClientHelper.Read(JSON.GTA.API.Contract.LogisticsCompany.ChinaPostInformation2);
-            if (ay != null && ay.Length == 2 && !string.IsNullOrWhiteSpace(ay[0]) && !string.IsNullOrWhiteSpace(ay[1]))
+            string[] saved = LogisticsClientHelper.Read(JSON.GTA.API.Contract.LogisticsCompany.ChinaPostInformation2);
+            if (saved != null && saved.Length == 2 && !string.IsNullOrWhiteSpace(saved[0]) && !string.IsNullOrWhiteSpace(saved[1]))
             {
                 return true;
             }

@@ -17,11 +17,11 @@ namespace JSON.GTA.Logistics.ChinaPostInformation2
         public LoginWindow()
         {
             InitializeComponent();
-            string[] ay = LogisticsClientHelper.Read(JSON.GTA.API.Contract.LogisticsCompany.ChinaPostInformation2);
-            if (ay != null && ay.Length == 2)
+            string[] saved = LogisticsClientHelper.Read(JSON.GTA.API.Contract.LogisticsCompany.ChinaPostInformation2);
+            if (saved != null && saved.Length == 2)
             {
-                this.Account.Text = ay[0];
-                this.key.Text = ay[1];
+                this.Account.Text = saved[0];
+                this.key.Text = saved[1];
             }
 
             // Focus goes to the token field when it is still empty, as it is the field usually
